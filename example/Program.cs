@@ -12,6 +12,8 @@ public static class Program
     public static void Register()
     {
         SceneManager.builders["NewSteve"] = NewSteve;
+        SceneManager.builders["Menu"] = Menu;
+        SceneManager.builders["FaceDetectionDemo"] = FaceDetectionDemo;
     }
 
     // Each line: N [Axis=value ...] [Key ...]; the keys and buttons are pressed on the first of the N frames.
@@ -111,5 +113,28 @@ public static class Program
         GameObject spotlight = Make("Spotlight", new Vector3(0, 10, 0));
         spotlight.AddComponent<Light>();
         spotlight.AddComponent<Pulse>();
+    }
+
+    static void Menu()
+    {
+        GameObject steve = Make("Steve");
+        var walk = steve.AddComponent<MenuMovement>();
+        var test = steve.AddComponent<AnimTest>();
+        steve.AddComponent<Collider>();
+        walk.charAnim = test.testAnim = Child(steve, "Char_anim").AddComponent<Animator>();
+        Make("Obstacle", new Vector3(0, 0, 6), "Obstacle").AddComponent<Collider>();
+        var timer = Make("Countdown").AddComponent<Timer>();
+        timer.countdownTimer = 12;
+        timer.timerText = Make("Countdown text").AddComponent<Text>();
+        timer.tenSec = Make("Ten seconds");
+        timer.fiveSec = Make("Five seconds");
+        timer.tenSec.SetActive(false);
+        timer.fiveSec.SetActive(false);
+    }
+
+    static void FaceDetectionDemo()
+    {
+        Make("Main Camera", new Vector3(0, 1, -10), "MainCamera").AddComponent<Camera>();
+        Make("Mover").AddComponent<HighlightNearestFace>();
     }
 }

@@ -180,4 +180,73 @@ public class JobTests
         Frames(1);
         Assert.Equal(136, light.range);
     }
+
+    [Fact]
+    public void MenuWalk_LegsTurnAndDriveIntoTheObstacle_NoClock()
+    {
+        Load("Menu");
+        var steve = Get<MenuMovement>("Steve");
+        Frames(160);
+        Assert.Contains("startWalk", steve.charAnim.triggers);
+        Assert.Equal(3, Turn(0, 1, () => steve.angle));
+        Assert.Equal(-3, Turn(1, 0, () => steve.angle));
+        Legs(1, 1);
+        Frames(30);
+        Assert.Equal(MenuMovement.topForward, steve.speed);
+        for (int i = 0; i < 100 && !steve.isDead; i++)
+            Engine.Frame();
+        Assert.True(steve.isDead);
+        Assert.Equal(0, steve.speed);
+        Assert.Contains("turtle", steve.charAnim.triggers);
+        Assert.Equal((15f, 0), (steve.timeLeft, steve.score));
+    }
+
+    [Fact]
+    public void Countdown_ShowsTheSecondsAndTheTenAndFiveSecondSigns()
+    {
+        Load("Menu");
+        var timer = Get<Timer>("Countdown");
+        Frames(89);
+        Assert.Equal(":" + timer.countdownTimer, timer.timerText.text);
+        Assert.False(timer.tenSec.activeSelf);
+        Frames(20);
+        Assert.True(timer.tenSec.activeSelf);
+        Assert.False(timer.fiveSec.activeSelf);
+        Frames(250);
+        Assert.True(timer.fiveSec.activeSelf);
+    }
+
+    [Fact]
+    public void AnimationTest_EAndQSetTheWalkTriggers()
+    {
+        Load("Menu");
+        var animator = Get<AnimTest>("Steve").testAnim;
+        var screen = new System.IO.StringWriter();
+        var console = System.Console.Out;
+        System.Console.SetOut(screen);
+        Input.Press("E");
+        Engine.Frame();
+        Input.Press("Q");
+        Engine.Frame();
+        System.Console.SetOut(console);
+        Assert.Equal("1\nQ\n", screen.ToString().Replace("\r", ""));
+        Assert.Contains("left walk", animator.triggers);
+        Assert.Contains("right walk", animator.triggers);
+    }
+
+    [Fact]
+    public void FaceDetection_OnlyTheNearestFaceIsBlue()
+    {
+        Load("FaceDetectionDemo");
+        Frames(30);
+        var plane = Get<ProBuilder2.Common.pb_Object>("Plane");
+        Assert.Equal(new Vector3(25, 40, 0), GameObject.Find("Main Camera").transform.position);
+        Assert.Equal(new Vector3(25, 0, 25), plane.transform.position);
+        Vector3 mover = plane.transform.InverseTransformPoint(GameObject.Find("Mover").transform.position);
+        float Distance(ProBuilder2.Common.pb_Face face) =>
+            Vector3.Distance(mover, face.distinctIndices.Aggregate(Vector3.zero, (sum, i) => sum + plane.vertices[i] * 0.25f));
+        var blue = plane.faces.Where(face => face.distinctIndices.All(i => plane.colors[i] == Color.blue)).ToList();
+        Assert.Single(blue);
+        Assert.Equal(plane.faces.Min(Distance), Distance(blue[0]), 3);
+    }
 }

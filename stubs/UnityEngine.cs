@@ -217,7 +217,6 @@ namespace UnityEngine
 
         public Quaternion localRotation
         {
-            get => parent == null ? rotation : Quaternion.Inverse(parent.rotation) * rotation;
             set => rotation = parent == null ? value : parent.rotation * value;
         }
 

@@ -147,7 +147,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Shake_TShakesTheCameraForASecond()
+    public void Shake_TShakesTheCameraForASecondAndPutsItBack()
     {
         Load("NewSteve");
         var cam = GameObject.Find("Main Camera").transform;
@@ -158,9 +158,9 @@ public class JobTests
         Frames(50);
         Assert.NotEqual(start, cam.position);
         Frames(2);
-        Vector3 stopped = cam.position;
+        Assert.Equal(start, cam.position);
         Frames(10);
-        Assert.Equal(stopped, cam.position);
+        Assert.Equal(start, cam.position);
     }
 
     [Fact]

@@ -19,7 +19,7 @@ public class CameraShake : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        startPosition = transform.position;
+        if (!isShaking) startPosition = transform.position;
         if (Input.GetKeyDown(KeyCode.T))
         {
             ShakeCamera(0.1f, 1f);

@@ -41,7 +41,7 @@ public class Food : MonoBehaviour {
                     break;
                         
             }
-            if(foodCount > 255)
+            if(foodCount > maxFoodCount)
             {
                 foodCount = 0;
                 foodGet = false;

@@ -165,7 +165,6 @@ namespace UnityEngine
         public readonly Transform transform;
         public readonly List<Component> components = new List<Component>();
         public bool activeSelf { get; private set; } = true;
-        public GameObject gameObject => this;
 
         public GameObject(string name)
         {

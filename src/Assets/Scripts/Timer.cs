@@ -18,11 +18,11 @@ public class Timer : MonoBehaviour {
 
         if (countdownTimer <= 10)
         {
-            tenSec.gameObject.SetActive(true);
+            tenSec.SetActive(true);
         }
         if (countdownTimer <= 5)
         {
-            fiveSec.gameObject.SetActive(true);
+            fiveSec.SetActive(true);
         }
 	}
 }

@@ -143,8 +143,7 @@ public class MenuMovement : MonoBehaviour {
         	Quaternion to = Quaternion.AngleAxis(-angle, Vector3.up);
         	transform.rotation = Quaternion.RotateTowards(from, to, 180 * Time.deltaTime);
 
-            GameObject itsMe = transform.FindChild("Char_anim").gameObject;
-            itsMe.transform.localRotation = Quaternion.identity;
+            transform.FindChild("Char_anim").localRotation = Quaternion.identity;
 		}
 
 		else

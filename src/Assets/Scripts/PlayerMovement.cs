@@ -144,8 +144,7 @@ public class PlayerMovement : MonoBehaviour {
         	Quaternion to = Quaternion.AngleAxis(-angle, Vector3.up);
         	transform.rotation = Quaternion.RotateTowards(from, to, 180 * Time.deltaTime);
 
-            GameObject itsMe = transform.FindChild("Char_anim").gameObject;
-            itsMe.transform.localRotation = Quaternion.identity;
+            transform.FindChild("Char_anim").localRotation = Quaternion.identity;
 
 			timer = GameObject.Find("Timer").GetComponent<Text>();
 			timeLeft -= Time.deltaTime;
@@ -153,8 +152,7 @@ public class PlayerMovement : MonoBehaviour {
 			{
 				isDead = true;
 			}
-			string disp = string.Format("Time: {0:0.00} sec.", timeLeft);
-			timer.text = disp;
+			timer.text = string.Format("Time: {0:0.00} sec.", timeLeft);
 
 			scoreBoard = GameObject.Find("Scrumptious").GetComponent<Text>();
 			scoreBoard.text = "Score:" + score + ".";
@@ -209,8 +207,7 @@ public class PlayerMovement : MonoBehaviour {
         {
             obj.transform.GetChild(0).gameObject.SetActive(false);
         }
-            int temp = Random.Range(1, 9);
-        foods[temp].transform.GetChild(0).gameObject.SetActive(true);
+        foods[Random.Range(1, 9)].transform.GetChild(0).gameObject.SetActive(true);
 
         PickNextFood(1);
     }

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // One class: the engine's state is static. Each test loads a scene as the example registers it and plays it.
-public class JobTests
+public class SceneTests
 {
     static void Load(string scene)
     {
